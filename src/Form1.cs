@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Reflection;
 using System.IO;
-using Microsoft.WindowsCE.Forms;
 using Microsoft.Win32;
 using System.Threading;
 
@@ -283,7 +282,7 @@ namespace SocketBTInstaller
             }
 
             //Backup SocketBTInstaller, if this install is NOT running from this directory
-            if (Assembly.GetExecutingAssembly().GetName().CodeBase.ToLower() != ("\\SystemCF\\SocketBTInstaller\\" + Assembly.GetExecutingAssembly().GetName().Name + ".exe").ToLower())
+            if (Assembly.GetExecutingAssembly().Location.Replace('/', '\\').ToLower() != ("\\SystemCF\\SocketBTInstaller\\" + Assembly.GetExecutingAssembly().GetName().Name + ".exe").ToLower())
             {
                 lblStatus.Text = "Backup SocketBTInstaller file...";
                 UpdateProgBar();
@@ -291,7 +290,7 @@ namespace SocketBTInstaller
                 // DeleteFile clears the attributes first, so a read-only copy left by an earlier
                 // install does not block the copy.
                 DeleteFile("\\SystemCF\\SocketBTInstaller\\" + Assembly.GetExecutingAssembly().GetName().Name + ".exe");
-                File.Copy(Assembly.GetExecutingAssembly().GetName().CodeBase, "\\SystemCF\\SocketBTInstaller\\" + Assembly.GetExecutingAssembly().GetName().Name + ".exe", true);
+                File.Copy(Assembly.GetExecutingAssembly().Location.Replace('/', '\\'), "\\SystemCF\\SocketBTInstaller\\" + Assembly.GetExecutingAssembly().GetName().Name + ".exe", true);
             }
 
             lblStatus.Text = "Modifying F2C file...";
@@ -402,7 +401,7 @@ namespace SocketBTInstaller
             // When the installer runs from the backup folder, its own .exe is still there after
             // CleanupAllFile. The folder is deleted recursively only when it has no
             // subdirectories.
-            if (Assembly.GetExecutingAssembly().GetName().CodeBase.ToLower() == ("\\SystemCF\\SocketBTInstaller\\" + Assembly.GetExecutingAssembly().GetName().Name + ".exe").ToLower())
+            if (Assembly.GetExecutingAssembly().Location.Replace('/', '\\').ToLower() == ("\\SystemCF\\SocketBTInstaller\\" + Assembly.GetExecutingAssembly().GetName().Name + ".exe").ToLower())
             {
 
                 if (Directory.Exists("\\SystemCF\\SocketBTInstaller"))
@@ -446,7 +445,7 @@ namespace SocketBTInstaller
                 RK = Registry.LocalMachine;
                 // Both keys share one try block. If the first key cannot be opened, the exception
                 // also skips the second key.
-                RK = RK.OpenSubKey("\\SOFTWARE\\Apps\\Socket Bluetooth OBEX Software", true);
+                RK = RK.OpenSubKey("SOFTWARE\\Apps\\Socket Bluetooth OBEX Software", true);
                 // Passing false for the throw flag makes a missing value a no-op, so an uninstall
                 // after a partial install still continues.
                 RK.DeleteValue("Instl", false);
@@ -455,7 +454,7 @@ namespace SocketBTInstaller
                 RK.Close();
 
                 RK = Registry.LocalMachine;
-                RK = RK.OpenSubKey("\\SOFTWARE\\Apps\\Socket Bluetooth Software", true);
+                RK = RK.OpenSubKey("SOFTWARE\\Apps\\Socket Bluetooth Software", true);
                 RK.DeleteValue("Instl", false);
                 RK.DeleteValue("InstlDirCnt", false);
                 RK.DeleteValue("InstlDir", false);
@@ -585,10 +584,10 @@ namespace SocketBTInstaller
             if (Directory.Exists(sDir))
             {
                 DirectoryInfo di = new DirectoryInfo(sDir);
-                // CodeBase is compared with sDir plus "\" plus the assembly name and ".exe",
-                // ignoring case. With sDir "\SystemCF\SocketBTInstaller", this matches only when
-                // the installer was started from that folder.
-                if (Assembly.GetExecutingAssembly().GetName().CodeBase.ToLower() == (sDir + "\\" + Assembly.GetExecutingAssembly().GetName().Name + ".exe").ToLower())
+                // The running exe's path, in the device's form, is compared with sDir plus "\" plus
+                // the assembly name and ".exe", ignoring case. With sDir "\SystemCF\SocketBTInstaller",
+                // this matches only when the installer was started from that folder.
+                if (Assembly.GetExecutingAssembly().Location.Replace('/', '\\').ToLower() == (sDir + "\\" + Assembly.GetExecutingAssembly().GetName().Name + ".exe").ToLower())
                     bExcludeSelf = true;
                 foreach (FileInfo fi in di.GetFiles())
                 {
