@@ -94,7 +94,6 @@ namespace SocketBTInstaller.Tests
             string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(dir);
             File.Copy("/bin/sleep", Path.Combine(dir, name));
-            Process.Start("chmod", "+x " + Path.Combine(dir, name)).WaitForExit();
             return Process.Start(new ProcessStartInfo(Path.Combine(dir, name), "300") { UseShellExecute = false });
         }
     }
