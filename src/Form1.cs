@@ -399,9 +399,9 @@ namespace SocketBTInstaller
             CleanupAllFile("\\SystemCF\\SocketBTInstaller");
 
             // When the installer runs from the backup folder, its own .exe is still there after
-            // CleanupAllFile. The folder is deleted recursively only when it has no
-            // subdirectories.
-            if (Assembly.GetExecutingAssembly().Location.Replace('/', '\\').ToLower() == ("\\SystemCF\\SocketBTInstaller\\" + Assembly.GetExecutingAssembly().GetName().Name + ".exe").ToLower())
+            // CleanupAllFile and is in use, so the folder is kept. Otherwise it is deleted
+            // recursively, only when it has no subdirectories.
+            if (Assembly.GetExecutingAssembly().Location.Replace('/', '\\').ToLower() != ("\\SystemCF\\SocketBTInstaller\\" + Assembly.GetExecutingAssembly().GetName().Name + ".exe").ToLower())
             {
 
                 if (Directory.Exists("\\SystemCF\\SocketBTInstaller"))
@@ -443,22 +443,27 @@ namespace SocketBTInstaller
             {
                 RegistryKey RK;
                 RK = Registry.LocalMachine;
-                // Both keys share one try block. If the first key cannot be opened, the exception
-                // also skips the second key.
+                // A key that is absent is skipped, so the other key's values are still removed.
                 RK = RK.OpenSubKey("SOFTWARE\\Apps\\Socket Bluetooth OBEX Software", true);
-                // Passing false for the throw flag makes a missing value a no-op, so an uninstall
-                // after a partial install still continues.
-                RK.DeleteValue("Instl", false);
-                RK.DeleteValue("InstlDirCnt", false);
-                RK.DeleteValue("InstlDir", false);
-                RK.Close();
+                if (RK != null)
+                {
+                    // Passing false for the throw flag makes a missing value a no-op, so an
+                    // uninstall after a partial install still continues.
+                    RK.DeleteValue("Instl", false);
+                    RK.DeleteValue("InstlDirCnt", false);
+                    RK.DeleteValue("InstlDir", false);
+                    RK.Close();
+                }
 
                 RK = Registry.LocalMachine;
                 RK = RK.OpenSubKey("SOFTWARE\\Apps\\Socket Bluetooth Software", true);
-                RK.DeleteValue("Instl", false);
-                RK.DeleteValue("InstlDirCnt", false);
-                RK.DeleteValue("InstlDir", false);
-                RK.Close();
+                if (RK != null)
+                {
+                    RK.DeleteValue("Instl", false);
+                    RK.DeleteValue("InstlDirCnt", false);
+                    RK.DeleteValue("InstlDir", false);
+                    RK.Close();
+                }
             }
             catch
             {

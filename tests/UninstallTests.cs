@@ -37,7 +37,7 @@ namespace SocketBTInstaller.Tests
                 Assert.Equal("Uninstallation Successful!", Device.Get<Label>(form, "lblStatus").Text);
             }
             Assert.Empty(Directory.GetFiles("/Windows/Desktop"));
-            Assert.Empty(Directory.GetFiles(Device.Backup));
+            Assert.False(Directory.Exists(Device.Backup));
             Assert.Empty(Directory.GetFiles("/Windows"));
             foreach (string key in Keys)
                 using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(key))
