@@ -551,16 +551,16 @@ namespace SocketBTInstaller
         {
             try
             {
-                Assembly myAssemgly = Assembly.GetExecutingAssembly();
+                Assembly myAssembly = Assembly.GetExecutingAssembly();
                 Stream myStream;
                 // Types 1 and 2 read from the BTObex and BTStack resource subfolders; any other
                 // type reads from the Resources root. Every caller here passes 3.
                 if (iType == 1)
-                    myStream = myAssemgly.GetManifestResourceStream("SocketBTInstaller.Resources.BTObex." + sFile);
+                    myStream = myAssembly.GetManifestResourceStream("SocketBTInstaller.Resources.BTObex." + sFile);
                 else if (iType == 2)
-                    myStream = myAssemgly.GetManifestResourceStream("SocketBTInstaller.Resources.BTStack." + sFile);
+                    myStream = myAssembly.GetManifestResourceStream("SocketBTInstaller.Resources.BTStack." + sFile);
                 else
-                    myStream = myAssemgly.GetManifestResourceStream("SocketBTInstaller.Resources." + sFile);
+                    myStream = myAssembly.GetManifestResourceStream("SocketBTInstaller.Resources." + sFile);
 
                 // The whole resource is read in one call into a buffer the size of the stream. Any
                 // failure, including a missing resource, is swallowed and leaves no file in the
