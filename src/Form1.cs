@@ -409,7 +409,7 @@ namespace SocketBTInstaller
                     DirectoryInfo di = new DirectoryInfo("\\SystemCF\\SocketBTInstaller");
                     if (di.GetDirectories().Length == 0)
                     {
-                        di.Attributes = FileAttributes.Normal;;
+                        di.Attributes = FileAttributes.Normal;
                         di.Delete(true);
                     }
                 }
@@ -516,7 +516,7 @@ namespace SocketBTInstaller
                 Application.DoEvents();
                 Thread.Sleep(500);
             }
-            myFunction.OpenExternalProgram("WarmBoot.exe", ("YES"));
+            myFunction.OpenExternalProgram("WarmBoot.exe", "YES");
         }
 
 
@@ -804,9 +804,7 @@ namespace SocketBTInstaller
             {
                 using (StreamWriter newStream = new StreamWriter(File.Open(sFilename, FileMode.Append)))
                 {
-                    {
-                        newStream.WriteLine(NewCmd);
-                    }
+                    newStream.WriteLine(NewCmd);
                 }
             }
 
